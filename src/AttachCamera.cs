@@ -49,7 +49,7 @@ public class AttachCamera : MonoBehaviour
 
             foreach (GameObject g in tempCanvas)
             {
-                if (g.name != g.name)
+                if (g != gameObject)
                 {
                     Destroy(g);
                 }

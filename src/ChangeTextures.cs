@@ -76,7 +76,7 @@ public class ChangeTextures : MonoBehaviour
     public void ChangeCoatPrevious()
     {
         // Stepping back from 0 wraps to the last index, for example 2 of 3.
-        if (currentTextureNumber == 0)
+        if (currentTextureNumber == 0 && numberOfTextures > 0)
         {
             currentTextureNumber = numberOfTextures - 1;
             if (threeD2D)

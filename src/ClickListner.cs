@@ -46,9 +46,8 @@ public class ClickListner : MonoBehaviour
 
     public void FindObjAndEnable(string ObjectTag)
     {
-        // Objects that are inactive are not found by tag, so this only reaches objects that are
-        // already active.
-        GameObject[] cam = GameObject.FindGameObjectsWithTag(ObjectTag);
+        // Inactive objects are found too, so that they can be activated.
+        GameObject[] cam = System.Array.FindAll(FindObjectsOfType<GameObject>(true), g => g.tag == ObjectTag);
 
         foreach (GameObject z in cam)
         {
@@ -183,6 +182,15 @@ public class ClickListner : MonoBehaviour
         GameObject gameObj = (GameObject)changeTextureScript;
         ChangeTextures texture = gameObj.GetComponent<ChangeTextures>();
         texture.ChangeCoatPrevious();
+    }
+
+    public void OpenTakePicture()
+    {
+        // The photo mode opens once a target has been found.
+        if (PlayerPrefs.GetString("ShowCameraButton") == "true")
+        {
+            PlayerPrefs.SetString("UITakePictures", "true");
+        }
     }
 
     public void CloseTakePicture()

@@ -209,6 +209,7 @@ namespace Vuforia
             OnTrackingLost();
 
             Destroy(temp);
+            PlayerPrefs.SetString("currentTrackable", "null");
 
             go = gos[i];
 
