@@ -18,7 +18,7 @@ namespace Vuforia
         readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 
         public string TrackableName { get; internal set; }
-        public Status CurrentStatus { get; private set; }
+        Status status;
 
         public void RegisterTrackableEventHandler(ITrackableEventHandler handler) => handlers.Add(handler);
 
@@ -29,8 +29,8 @@ namespace Vuforia
             {
                 return;
             }
-            Status previous = CurrentStatus;
-            CurrentStatus = status;
+            Status previous = this.status;
+            this.status = status;
             foreach (ITrackableEventHandler handler in handlers.ToArray())
             {
                 handler.OnTrackableStateChanged(previous, status);
