@@ -110,7 +110,7 @@ namespace UnityEngine
 
         public AnimationClip GetClip(string name) => this[name]?.clip;
 
-        public void AddClip(AnimationClip clip, string newName) => states.Add(new AnimationState { clip = clip, name = newName });
+        internal void AddClip(AnimationClip clip, string newName) => states.Add(new AnimationState { clip = clip, name = newName });
 
         public bool Play(string animation)
         {

@@ -45,9 +45,9 @@ namespace UnityEngine
         internal bool inScene;
 
         public Transform transform { get; }
-        public string tag { get; set; } = "Untagged";
+        public string tag { get; internal set; } = "Untagged";
         public bool activeSelf { get; private set; } = true;
-        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        internal bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public GameObject() : this("New Game Object", true) { }
 

@@ -11,15 +11,15 @@ namespace UnityEngine
 {
     public struct Vector2
     {
-        public float x, y;
+        internal float x, y;
         public Vector2(float x, float y) => (this.x, this.y) = (x, y);
         public static Vector2 zero => new Vector2(0, 0);
     }
 
     public struct Vector3
     {
-        public float x, y, z;
-        public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
+        internal float x, y, z;
+        internal Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public override string ToString() => FormattableString.Invariant($"({x:0.0}, {y:0.0}, {z:0.0})");
@@ -27,21 +27,21 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public float x, y, z, w;
-        public static Quaternion identity => new Quaternion { w = 1 };
+        public static Quaternion identity => new Quaternion();
     }
 
     public struct Rect
     {
-        public float x, y, width, height;
+        public float x;
+        internal float y, width, height;
         public Rect(float x, float y, float width, float height) => (this.x, this.y, this.width, this.height) = (x, y, width, height);
-        public bool Contains(Vector2 point) => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
+        internal bool Contains(Vector2 point) => point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
     }
 
     public struct Color
     {
-        public float r, g, b, a;
-        public Color(float r, float g, float b, float a = 1) => (this.r, this.g, this.b, this.a) = (r, g, b, a);
+        internal float r, g, b, a;
+        internal Color(float r, float g, float b, float a = 1) => (this.r, this.g, this.b, this.a) = (r, g, b, a);
         public static Color operator *(Color c, float f) => new Color(c.r * f, c.g * f, c.b * f, c.a * f);
         public override string ToString() => FormattableString.Invariant($"RGBA({r:0.000}, {g:0.000}, {b:0.000}, {a:0.000})");
     }
@@ -111,7 +111,7 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Prefs[key] = value;
         public static int GetInt(string key) => int.TryParse(GetString(key), out int value) ? value : 0;
         public static void SetInt(string key, int value) => SetString(key, value.ToString(CultureInfo.InvariantCulture));
-        public static void Save() => File.WriteAllLines(FilePath, Prefs.Select(p => p.Key + "\t" + p.Value));
+        internal static void Save() => File.WriteAllLines(FilePath, Prefs.Select(p => p.Key + "\t" + p.Value));
     }
 
     public struct Touch
