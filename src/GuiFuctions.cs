@@ -834,8 +834,8 @@ public class GuiFuctions : MonoBehaviour
 		string filename3 = serial + ".png";
 		
 		
-		// The gallery copy is written into the folder that CreatePicturesDirectory picked, not the
-		// app's private directory, so the gallery can read it.
+		// The gallery copy is written into the folder that CreatePicturesDirectory picked: a shared one,
+		// or the app's own directory when the device denies the shared one.
 		galleryTempPath = localPicturesPath + "/" + filename3;
 		byte[] bytes = capturedTexture.EncodeToPNG ();
 		File.WriteAllBytes (galleryTempPath, bytes);
@@ -998,6 +998,9 @@ public class GuiFuctions : MonoBehaviour
 		}
 		catch(UnauthorizedAccessException)
 		{
+			// Shared storage is denied: the pictures folder is made in the app's own directory instead.
+			tempDirectory = Application.persistentDataPath;
+			Directory.CreateDirectory(tempDirectory+"/Brivito Pictures");
 		}		
 		localPicturesPath = tempDirectory+"/Brivito Pictures";
 	}

@@ -41,7 +41,7 @@ public class PhotoModeTests
         Assert.Contains("attachment " + Photo(folder, "poster1_0.png"), output);
     }
 
-    [Fact]
+    [Fact, System.Runtime.Versioning.SupportedOSPlatform("linux")]
     public void SaveCopiesThePhotoToThePicturesFolderAndTheGallery()
     {
         string folder = NewFolder();
@@ -50,6 +50,14 @@ public class PhotoModeTests
         string[] copies = Directory.GetFiles(Path.Combine(folder, "sdcard"), "1.png", SearchOption.AllDirectories);
         Assert.Equal(2, copies.Length);
         Assert.Contains(copies, c => c.Contains("/DCIM/"));
+
+        // The device denies the shared folder: the copy is kept in the app's own folder and still reaches the gallery.
+        folder = NewFolder();
+        Directory.CreateDirectory(Files(folder));
+        Directory.CreateDirectory(Path.Combine(folder, "sdcard/DCIM"));
+        File.SetUnixFileMode(Path.Combine(folder, "sdcard"), UnixFileMode.UserRead | UnixFileMode.UserExecute);
+        Ordered(RunIn(folder, "", [.. Start.Photo, Save]), "[gallery]", "[toast] Image saved to gallery !!");
+        Assert.Single(Directory.GetFiles(Files(folder), "1.png", SearchOption.AllDirectories));
     }
 
     [Fact]

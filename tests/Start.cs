@@ -24,7 +24,13 @@ static class Start
 
     public static string RunIn(string folder, string flag, params string[] lines)
     {
-        var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = folder };
+        // An app on a phone never has root's right to pass file modes, so a root run drops it.
+        var start = new ProcessStartInfo(Environment.IsPrivilegedProcess ? "setpriv" : "dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = folder };
+        if (Environment.IsPrivilegedProcess)
+        {
+            start.ArgumentList.Add("--bounding-set=-dac_override,-dac_read_search");
+            start.ArgumentList.Add("dotnet");
+        }
         start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "example.dll"));
         if (flag != "")
         {

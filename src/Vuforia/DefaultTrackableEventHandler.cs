@@ -211,7 +211,7 @@ namespace Vuforia
             Destroy(temp);
             PlayerPrefs.SetString("currentTrackable", "null");
 
-            go = gos[i];
+            go = gos[i % gos.Length];
 
             i++;
 
