@@ -74,7 +74,8 @@ static class Program
     static void Call(string objectName, string member, string arg)
     {
         string[] part = member.Split('.');
-        Component component = (Named(objectName) ?? throw new ArgumentException("no object " + objectName)).GetComponent(part[0]);
+        Component component = (Named(objectName) ?? throw new ArgumentException("no object " + objectName)).components
+            .FirstOrDefault(c => c.GetType().Name == part[0]);
         MethodInfo method = component.GetType().GetMethods()
             .First(m => m.Name == part[1] && !m.IsStatic && m.GetParameters().Length == (arg == null ? 0 : 1));
         object[] values = arg == null ? null

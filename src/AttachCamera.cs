@@ -187,7 +187,7 @@ public class AttachCamera : MonoBehaviour
     {
         // GetComponentInParent also checks this object first, so the Canvas destroyed may be on
         // this object itself.
-        Destroy(gameObject.transform.gameObject.GetComponentInParent<Canvas>().gameObject);
+        Destroy(gameObject.GetComponentInParent<Canvas>().gameObject);
     }
 
     public void LoadLevel(string _levelName)

@@ -128,7 +128,7 @@ public class ClickListner : MonoBehaviour
             }
         }
         GameObject obj = objectToInstantiate as GameObject;
-        GameObject newGameObj = Instantiate(obj, obj.transform.position, obj.transform.rotation) as GameObject;
+        GameObject newGameObj = Instantiate(obj, obj.transform.position, obj.transform.rotation);
         if (parentUIComponent != null)
         {
             // The false argument keeps the local layout values of the prefab instead of its world

@@ -457,7 +457,7 @@ public class GuiFuctions : MonoBehaviour
 				// is disabled, so no AR content stays on top while the user frames the photo.
 				if (mTrackableBehaviour.TrackableName == PlayerPrefs.GetString ("currentTrackable") && mTrackableBehaviour.enabled) {
 
-					DefaultTrackableEventHandler enterObject = currentTracker.GetComponent ("DefaultTrackableEventHandler") as DefaultTrackableEventHandler;
+					DefaultTrackableEventHandler enterObject = currentTracker.GetComponent<DefaultTrackableEventHandler> ();
 					enterObject.OnTrackingLost ();
 					PlayerPrefs.SetString ("Destroy", "true");
 					mTrackableBehaviour.enabled = false;	
@@ -930,7 +930,7 @@ public class GuiFuctions : MonoBehaviour
 		
 	private void instantiate_prefab ()
 	{
-		instantiatedGo = Instantiate (suiteCanvas) as GameObject;
+		instantiatedGo = Instantiate (suiteCanvas);
 		instantiatedGo.transform.localPosition = Vector3.zero;
 		instantiatedGo.transform.localEulerAngles = Vector3.zero;
 		instantiatedGo.transform.localScale = Vector3.one;
@@ -956,7 +956,7 @@ public class GuiFuctions : MonoBehaviour
 	{
 		PlayerPrefs.SetString ("UITakePictures", "false");
 		PlayerPrefs.SetString ("GONETOARMODE", "FALSE");
-		DefaultTrackableEventHandler enterObject = currentTracker.GetComponent ("DefaultTrackableEventHandler") as DefaultTrackableEventHandler;
+		DefaultTrackableEventHandler enterObject = currentTracker.GetComponent<DefaultTrackableEventHandler> ();
 		PlayerPrefs.SetString ("lookEnable", "false");
 		PlayerPrefs.SetString ("trackEnable", "false");
 		enterObject.OnTrackingLost ();
