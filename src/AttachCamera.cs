@@ -86,26 +86,26 @@ public class AttachCamera : MonoBehaviour
 
     public void DeleteSelectedCanvas(string name)
     {
-        GameObject selList = GameObject.Find(name);
-        Destroy(selList);
+        GameObject selected = GameObject.Find(name);
+        Destroy(selected);
     }
 
     public void FindObjectPlayAnimation()
     {
         // Each entry is looked up by name when called, so renamed or inactive objects are not
         // found by GameObject.Find.
-        foreach (FindObjPlayAnimation list in findObjPlayAnim)
+        foreach (FindObjPlayAnimation entry in findObjPlayAnim)
         {
-            GameObject FindMyGo = GameObject.Find(list.objectName);
+            GameObject animatedObject = GameObject.Find(entry.objectName);
 
             // Setting speed back to 1 lets a clip that was paused by speed 0 run again before
             // Play.
-            if (list.resumeAnimation)
+            if (entry.resumeAnimation)
             {
-                FindMyGo.GetComponent<Animation>()[list.animationName].speed = 1;
+                animatedObject.GetComponent<Animation>()[entry.animationName].speed = 1;
             }
 
-            FindMyGo.GetComponent<Animation>().Play(list.animationName);
+            animatedObject.GetComponent<Animation>().Play(entry.animationName);
 
         }
 

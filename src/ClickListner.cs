@@ -47,9 +47,9 @@ public class ClickListner : MonoBehaviour
     public void FindObjAndEnable(string ObjectTag)
     {
         // Inactive objects are found too, so that they can be activated.
-        GameObject[] cam = System.Array.FindAll(FindObjectsOfType<GameObject>(true), g => g.tag == ObjectTag);
+        GameObject[] taggedObjects = System.Array.FindAll(FindObjectsOfType<GameObject>(true), g => g.tag == ObjectTag);
 
-        foreach (GameObject z in cam)
+        foreach (GameObject z in taggedObjects)
         {
             z.SetActive(true);
         }

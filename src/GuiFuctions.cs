@@ -457,8 +457,8 @@ public class GuiFuctions : MonoBehaviour
 				// is disabled, so no AR content stays on top while the user frames the photo.
 				if (mTrackableBehaviour.TrackableName == PlayerPrefs.GetString ("currentTrackable") && mTrackableBehaviour.enabled) {
 
-					DefaultTrackableEventHandler enterObject = currentTracker.GetComponent<DefaultTrackableEventHandler> ();
-					enterObject.OnTrackingLost ();
+					DefaultTrackableEventHandler handler = currentTracker.GetComponent<DefaultTrackableEventHandler> ();
+					handler.OnTrackingLost ();
 					PlayerPrefs.SetString ("Destroy", "true");
 					mTrackableBehaviour.enabled = false;	
 					enabledGUI = true;
@@ -528,9 +528,9 @@ public class GuiFuctions : MonoBehaviour
 							
 							int serial = PlayerPrefs.GetInt ("photoSerial");
 							PlayerPrefs.SetInt ("photoSerial", serial + 1);
-							string filename3 = serial + ".png";
+							string filename = serial + ".png";
 							
-							CurrentImagefilePath = Application.persistentDataPath + "/img/ZalvoLias/ _" + filename3;
+							CurrentImagefilePath = Application.persistentDataPath + "/img/ZalvoLias/ _" + filename;
 							saveScreenShot ();
 							capturedone = true;
 							CameraDevice.Instance.SetFlashTorchMode (false);
@@ -668,12 +668,12 @@ public class GuiFuctions : MonoBehaviour
 							
 							int serial = PlayerPrefs.GetInt ("photoSerial");
 							PlayerPrefs.SetInt ("photoSerial", serial + 1);
-							string filename3 = serial + ".png";
+							string filename = serial + ".png";
 							
 							// The file name carries the trackable name and a serial that is bumped
 							// before use, so every capture gets its own file even when the same
 							// target is shot twice.
-							CurrentImagefilePath = Application.persistentDataPath + "/img/ZalvoLias/" + mTrackableBehaviour.TrackableName + "_" + filename3;
+							CurrentImagefilePath = Application.persistentDataPath + "/img/ZalvoLias/" + mTrackableBehaviour.TrackableName + "_" + filename;
 							capturedone = true;
 							saveScreenShot ();
 						} else {
@@ -831,12 +831,12 @@ public class GuiFuctions : MonoBehaviour
 		// The serial was already bumped after the capture, so this gallery file name is one higher
 		// than the one in CurrentImagefilePath.
 		int serial = PlayerPrefs.GetInt ("photoSerial");
-		string filename3 = serial + ".png";
+		string filename = serial + ".png";
 		
 		
 		// The gallery copy is written into the folder that CreatePicturesDirectory picked: a shared one,
 		// or the app's own directory when the device denies the shared one.
-		galleryTempPath = localPicturesPath + "/" + filename3;
+		galleryTempPath = localPicturesPath + "/" + filename;
 		byte[] bytes = capturedTexture.EncodeToPNG ();
 		File.WriteAllBytes (galleryTempPath, bytes);
 	}
@@ -845,10 +845,10 @@ public class GuiFuctions : MonoBehaviour
 	{
 
 		int serial = PlayerPrefs.GetInt ("photoSerial");
-		string filename3 = "coupons" + serial + ".png";
+		string filename = "coupons" + serial + ".png";
 		
 		
-		galleryTempPath = Application.persistentDataPath + "/img/ZalvoLias/BrivitoGallery/" + filename3;
+		galleryTempPath = Application.persistentDataPath + "/img/ZalvoLias/BrivitoGallery/" + filename;
 		byte[] bytes = couponCaptureTex.EncodeToPNG ();
 		if (!Directory.Exists (Application.persistentDataPath + "/img/ZalvoLias/BrivitoGallery")) {
 			Directory.CreateDirectory (Application.persistentDataPath + "/img/ZalvoLias/BrivitoGallery");
@@ -956,18 +956,18 @@ public class GuiFuctions : MonoBehaviour
 	{
 		PlayerPrefs.SetString ("UITakePictures", "false");
 		PlayerPrefs.SetString ("GONETOARMODE", "FALSE");
-		DefaultTrackableEventHandler enterObject = currentTracker.GetComponent<DefaultTrackableEventHandler> ();
+		DefaultTrackableEventHandler handler = currentTracker.GetComponent<DefaultTrackableEventHandler> ();
 		PlayerPrefs.SetString ("lookEnable", "false");
 		PlayerPrefs.SetString ("trackEnable", "false");
-		enterObject.OnTrackingLost ();
+		handler.OnTrackingLost ();
 		if (!mTrackableBehaviour.enabled) {
 			mTrackableBehaviour.enabled = true;
 		}
 		PlayerPrefs.SetString ("tracerStatus", "visible");
-		GameObject[] g1 = GameObject.FindGameObjectsWithTag ("UI");
-		if (g1 != null) {
+		GameObject[] uiObjects = GameObject.FindGameObjectsWithTag ("UI");
+		if (uiObjects != null) {
 			
-			foreach (GameObject j in g1) {
+			foreach (GameObject j in uiObjects) {
 				Destroy (j);
 			}
 		}
@@ -981,10 +981,10 @@ public class GuiFuctions : MonoBehaviour
 		// LastIndexOf keeps the path unchanged once no separator remains past index 0.
 		do
 		{
-			int index1 = tempDirectory.LastIndexOf("/");
-			if(index1>0)
+			int lastSlash = tempDirectory.LastIndexOf("/");
+			if(lastSlash>0)
 			{
-				tempDirectory = tempDirectory.Substring(0,index1);
+				tempDirectory = tempDirectory.Substring(0,lastSlash);
 			}
 			i++;
 		}while(i<4);

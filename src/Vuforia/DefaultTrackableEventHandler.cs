@@ -12,14 +12,14 @@ namespace Vuforia
         public float height = 500;
         public GameObject go;
         public GameObject[] gos;
-        GameObject temp;
+        GameObject spawnedModel;
         public Transform lockpos;
         Rect closeRect;
         GUIStyle closeBtnStyle;
         /// <summary>
         /// Index into gos of the model for the next switch; it starts at 1.
         /// </summary>
-        int i = 1;
+        int nextModelIndex = 1;
         #region PRIVATE_MEMBER_VARIABLES
 
         private TrackableBehaviour mTrackableBehaviour;
@@ -28,7 +28,7 @@ namespace Vuforia
 
 
 
-        #region UNTIY_MONOBEHAVIOUR_METHODS
+        #region UNITY_MONOBEHAVIOUR_METHODS
 
         void Start()
         {
@@ -101,22 +101,22 @@ namespace Vuforia
                 if (PlayerPrefs.GetString("currentTrackable") == "null")
                 {
                     PlayerPrefs.SetString("currentTrackable", mTrackableBehaviour.TrackableName);
-                    temp = Instantiate(go);
+                    spawnedModel = Instantiate(go);
                     trackerName = mTrackableBehaviour.TrackableName;
-                    lockarHandler.go = temp;
+                    lockarHandler.go = spawnedModel;
                     lockarHandler.distance = distance;
                     lockarHandler.height = height;
                 }
 
             }
 
-            if (temp != null)
+            if (spawnedModel != null)
             {
                 // Only the target that spawned the model moves it to its own position.
                 if (mTrackableBehaviour.TrackableName == PlayerPrefs.GetString("currentTrackable"))
                 {
-                    temp.transform.rotation = Quaternion.identity;
-                    temp.transform.position = mTrackableBehaviour.gameObject.transform.position;
+                    spawnedModel.transform.rotation = Quaternion.identity;
+                    spawnedModel.transform.position = mTrackableBehaviour.gameObject.transform.position;
                 }
             }
 
@@ -174,7 +174,7 @@ namespace Vuforia
             }
         }
 
-        #endregion // UNTIY_MONOBEHAVIOUR_METHODS
+        #endregion // UNITY_MONOBEHAVIOUR_METHODS
 
         void Update()
         {
@@ -208,17 +208,17 @@ namespace Vuforia
         {
             OnTrackingLost();
 
-            Destroy(temp);
+            Destroy(spawnedModel);
             PlayerPrefs.SetString("currentTrackable", "null");
 
-            go = gos[i % gos.Length];
+            go = gos[nextModelIndex % gos.Length];
 
-            i++;
+            nextModelIndex++;
 
             // Wraps so the models cycle; with 3 models the order is 1, 2, 0, 1.
-            if (i == gos.Length)
+            if (nextModelIndex == gos.Length)
             {
-                i = 0;
+                nextModelIndex = 0;
             }
         }
     }
